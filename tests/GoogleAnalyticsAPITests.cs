@@ -12,17 +12,17 @@ namespace CSharpUtility
     {
         private static NameValueCollection ReceiveHit(Action track)
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            var number = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
+            var freePort = new TcpListener(IPAddress.Loopback, 0);
+            freePort.Start();
+            var port = ((IPEndPoint)freePort.LocalEndpoint).Port;
+            freePort.Stop();
 
             var listener = new HttpListener();
-            listener.Prefixes.Add($"http://*:{number}/");
+            listener.Prefixes.Add($"http://*:{port}/");
             listener.Start();
             try
             {
-                WebRequest.DefaultWebProxy = new WebProxy($"http://127.0.0.1:{number}");
+                WebRequest.DefaultWebProxy = new WebProxy($"http://127.0.0.1:{port}");
                 track();
                 var received = listener.GetContextAsync();
                 Assert.True(received.Wait(TimeSpan.FromSeconds(30)), "no hit arrived");
