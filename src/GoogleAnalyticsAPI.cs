@@ -73,7 +73,7 @@ namespace CSharpUtility
                     writer.Write(postData);
 
                 // POST
-                var response = (HttpWebResponse)request.GetResponse();
+                var response = request.GetResponse();
                 // The response object is useless for a Measurement Protocol request, because
                 // the Measurement Protocol only returns a 200 OK response and no content
                 response.Close();
