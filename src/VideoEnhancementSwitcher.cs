@@ -28,7 +28,7 @@ namespace CSharpUtility
 
         public override string ToString()
         {
-            return to == true ? $"Turn VE ON" : $"Turn VE OFF";
+            return to == true ? "Turn VE ON" : "Turn VE OFF";
         }
     }
 }
